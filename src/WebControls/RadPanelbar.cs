@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.ComponentModel;
+using System.Data;
+using System.Web;
 using System.Web.UI;
 using Telerik.WebControls.Design;
 
@@ -154,6 +156,23 @@ namespace Telerik.WebControls
 
         #endregion
 
+        #region Events
+
+        /// <summary>
+        /// Raised for each item that data binding makes, once it is set up and its template bound.
+        /// </summary>
+        public event RadPanelbarEventHandler ItemDataBound;
+
+        protected virtual void OnItemDataBound(RadPanelbarEventArgs e)
+        {
+            if (ItemDataBound != null)
+            {
+                ItemDataBound(this, e);
+            }
+        }
+
+        #endregion
+
         #region Methods
 
         private string GetString(string key)
@@ -206,6 +225,49 @@ namespace Telerik.WebControls
             if (dataBound)
             {
                 item.DataItem = dataObject;
+                item.DataBind();
+                OnItemDataBound(new RadPanelbarEventArgs(item));
+            }
+        }
+
+        /// <summary>
+        /// Hands the data to a PanelbarDataBinder; the new items replace those of an earlier
+        /// binding. Hierarchical data, also from a hierarchical data source control, nests by its
+        /// own hierarchy; with DataFieldID set, a table nests by DataFieldID and DataFieldParentID;
+        /// anything else gives one root item per data item.
+        /// </summary>
+        protected override void PerformDataBinding(IEnumerable data)
+        {
+            base.PerformDataBinding(data);
+            Items.Clear();
+            PanelbarDataBinder binder = new PanelbarDataBinder(this);
+
+            IHierarchicalEnumerable hierarchicalData = data as IHierarchicalEnumerable;
+            IHierarchicalDataSource hierarchicalSource = IsBoundUsingDataSourceID ? GetDataSource() as IHierarchicalDataSource : null;
+            if (hierarchicalSource != null)
+            {
+                hierarchicalData = hierarchicalSource.GetHierarchicalView(String.Empty).Select();
+            }
+
+            if (hierarchicalData != null)
+            {
+                // For site map nodes, the current request's node, through the nodes' own provider.
+                SiteMapNodeCollection nodes = hierarchicalData as SiteMapNodeCollection;
+                SiteMapNode currentNode = ((nodes != null) && (nodes.Count > 0)) ? nodes[0].Provider.CurrentNode : null;
+                currentSiteMapUrl = (currentNode == null) ? null : ((IHierarchyData)currentNode).Path;
+                binder.BindToIHierarchicalEnumerable(Items, hierarchicalData, 0);
+            }
+            else if ((DataFieldID.Length > 0) && (DataSource is IListSource))
+            {
+                binder.BindToIListSource((IListSource)DataSource);
+            }
+            else if ((DataFieldID.Length > 0) && (data is DataView))
+            {
+                binder.BindToIListSource(binder.ConvertDataViewToDataTable((DataView)data));
+            }
+            else if (data != null)
+            {
+                binder.BindToIEnumerable(data);
             }
         }
 

@@ -27,22 +27,59 @@ namespace RadPanelbar.Tests
         /// </summary>
         public static string Request(string name, string markup, string postBody = null)
         {
-            if (_host == null)
-            {
-                _site = Path.Combine(Path.GetTempPath(), "panelbar-site-" + Guid.NewGuid().ToString("N"));
-                string bin = Path.Combine(_site, "bin");
-                Directory.CreateDirectory(bin);
-                foreach (string dll in new[] { typeof(PageHost).Assembly.Location, typeof(Telerik.WebControls.RadPanelbar).Assembly.Location, typeof(Xunit.Assert).Assembly.Location })
-                {
-                    File.Copy(dll, Path.Combine(bin, Path.GetFileName(dll)));
-                }
-                _host = (PageHost)ApplicationHost.CreateApplicationHost(typeof(PageHost), "/", _site);
-            }
             if (markup != null)
             {
-                File.WriteAllText(Path.Combine(_site, name), markup);
+                File.WriteAllText(Path.Combine(Site, name), markup);
             }
             return _host.Process(name, postBody);
+        }
+
+        /// <summary>
+        /// The site folder, made with its bin and its site map on first use.
+        /// </summary>
+        public static string Site
+        {
+            get
+            {
+                if (_host == null)
+                {
+                    Start();
+                }
+                return _site;
+            }
+        }
+
+        private static void Start()
+        {
+            _site = Path.Combine(Path.GetTempPath(), "panelbar-site-" + Guid.NewGuid().ToString("N"));
+            string bin = Path.Combine(_site, "bin");
+            Directory.CreateDirectory(bin);
+            foreach (string dll in new[] { typeof(PageHost).Assembly.Location, typeof(Telerik.WebControls.RadPanelbar).Assembly.Location, typeof(Xunit.Assert).Assembly.Location })
+            {
+                File.Copy(dll, Path.Combine(bin, Path.GetFileName(dll)));
+            }
+            File.WriteAllText(Path.Combine(_site, "Web.sitemap"), @"<siteMap xmlns=""http://schemas.microsoft.com/AspNet/SiteMap-File-1.0"">
+  <siteMapNode url=""~/Home.aspx"" title=""Home"">
+    <siteMapNode url=""~/Products.aspx"" title=""Products"">
+      <siteMapNode url=""~/SiteMapBound.aspx"" title=""Current"" />
+    </siteMapNode>
+    <siteMapNode url=""~/About.aspx"" title=""About"" />
+  </siteMapNode>
+</siteMap>");
+            _host = (PageHost)ApplicationHost.CreateApplicationHost(typeof(PageHost), "/", _site);
+        }
+
+        /// <summary>
+        /// The rendered items of the panelbar with ID Bar, the last control of the form, as text:
+        /// "(A B(C))" nests, and a mark before a text says the item is selected (*), expanded (+)
+        /// or disabled (-).
+        /// </summary>
+        public static string Shape(string html)
+        {
+            string bar = Regex.Match(html, "<div id=\"Bar\".*</form>", RegexOptions.Singleline).Value;
+            bar = Regex.Replace(bar, "<li class=\"item([^\"]*)\">", match => " " + match.Groups[1].Value.Replace(" selected", "*").Replace(" expanded", "+").Replace(" disabled", "-"));
+            bar = Regex.Replace(Regex.Replace(bar, "<ul[^>]*>", "(").Replace("</ul>", ")"), "<[^>]*>", "");
+            return Regex.Replace(bar, "\\s+", " ").Replace("( ", "(").Trim();
         }
 
         /// <summary>
