@@ -14,7 +14,7 @@ namespace Telerik.WebControls
     /// </summary>
     [ParseChildren(true), PersistChildren(false)]
     [Designer(typeof(RadPanelbarDesignTimeDesigner))]
-    public class RadPanelbar : RadSkinnableControl, IRadPanelItemContainer, INamingContainer
+    public class RadPanelbar : RadSkinnableControl, IRadPanelItemContainer, INamingContainer, IPostBackEventHandler
     {
         #region Fields
         private RadPanelItemCollection _items;
@@ -171,6 +171,45 @@ namespace Telerik.WebControls
             }
         }
 
+        /// <summary>
+        /// Raised on the postback of a click on an item without NavigateUrl.
+        /// </summary>
+        public event RadPanelbarEventHandler ItemClick;
+
+        protected virtual void OnItemClick(RadPanelbarEventArgs e)
+        {
+            if (ItemClick != null)
+            {
+                ItemClick(this, e);
+            }
+        }
+
+        /// <summary>
+        /// The argument is the clicked item's UniqueID. An item with child items expands or
+        /// collapses; the item becomes the one selected item.
+        /// </summary>
+        void IPostBackEventHandler.RaisePostBackEvent(string eventArgument)
+        {
+            ArrayList allItems = GetAllItems();
+            foreach (RadPanelItem item in allItems)
+            {
+                if (item.UniqueID == eventArgument)
+                {
+                    if (item.Items.Count > 0)
+                    {
+                        item.Expanded = !item.Expanded;
+                    }
+                    foreach (RadPanelItem other in allItems)
+                    {
+                        other.Selected = false;
+                    }
+                    item.Selected = true;
+                    OnItemClick(new RadPanelbarEventArgs(item));
+                    return;
+                }
+            }
+        }
+
         #endregion
 
         #region Methods
@@ -273,6 +312,38 @@ namespace Telerik.WebControls
 
         #endregion
 
+        #region View state
+
+        /// <summary>
+        /// Items and DataBindings are tracked, saved and loaded with the panelbar's own state, so
+        /// that data-bound items come back on a postback that does not bind again.
+        /// </summary>
+        protected override void TrackViewState()
+        {
+            base.TrackViewState();
+            ((IStateManager)_items).TrackViewState();
+            ((IStateManager)DataBindings).TrackViewState();
+        }
+
+        protected override object SaveViewState()
+        {
+            object[] state = new object[] { base.SaveViewState(), ((IStateManager)_items).SaveViewState(), ((IStateManager)DataBindings).SaveViewState() };
+            return ((state[0] == null) && (state[1] == null) && (state[2] == null)) ? null : state;
+        }
+
+        protected override void LoadViewState(object savedState)
+        {
+            if (savedState != null)
+            {
+                object[] state = (object[])savedState;
+                base.LoadViewState(state[0]);
+                ((IStateManager)_items).LoadViewState(state[1]);
+                ((IStateManager)DataBindings).LoadViewState(state[2]);
+            }
+        }
+
+        #endregion
+
         #region Rendering
 
         /// <summary>
@@ -337,6 +408,10 @@ namespace Telerik.WebControls
             if (item.Enabled && (item.NavigateUrl.Length > 0))
             {
                 writer.WriteAttribute("href", item.ResolveUrl(item.NavigateUrl), true);
+            }
+            else if (item.Enabled && !InDesigner && (Page != null))
+            {
+                writer.WriteAttribute("href", Page.ClientScript.GetPostBackClientHyperlink(this, item.UniqueID), true);
             }
             if (item.Enabled && (item.Target.Length > 0))
             {

@@ -30,11 +30,13 @@ namespace RadPanelbar.Tests
 </rad:RadPanelbar>
 </form></body></html>");
 
-            Assert.Contains("<div id=\"Bar\" class=\"RadPanelbar_Blue\"><ul class=\"group\"><li class=\"item expanded\"><a class=\"link\">Products</a><ul class=\"group\">"
+            Assert.Contains("<div id=\"Bar\" class=\"RadPanelbar_Blue\"><ul class=\"group\"><li class=\"item expanded\"><a class=\"link\" href=\"javascript:__doPostBack(&#39;Bar&#39;,&#39;Bar$p0&#39;)\">Products</a><ul class=\"group\">"
                 + "<li class=\"item\"><a class=\"link\" href=\"/phones.aspx\" target=\"_blank\" title=\"All phones\">Phones</a></li>"
                 + "<li class=\"item disabled\"><span class=\"link\">Retired</span></li></ul></li>", html);
-            Assert.Contains("<li class=\"item\"><a class=\"link\"><img src=\"/help.gif\" alt=\"\" onmouseover=\"this.src=&#39;/help-over.gif&#39;\" onmouseout=\"this.src=&#39;/help.gif&#39;\" />Support</a>"
-                + "<div class=\"template\"><b>Call us</b></div><ul class=\"group\" style=\"display:none\"><li class=\"item\"><a class=\"link\">Forum</a></li></ul></li>", html);
+            Assert.Contains("<li class=\"item\"><a class=\"link\" href=\"javascript:__doPostBack(&#39;Bar&#39;,&#39;Bar$p1&#39;)\">"
+                + "<img src=\"/help.gif\" alt=\"\" onmouseover=\"this.src=&#39;/help-over.gif&#39;\" onmouseout=\"this.src=&#39;/help.gif&#39;\" />Support</a>"
+                + "<div class=\"template\"><b>Call us</b></div><ul class=\"group\" style=\"display:none\">"
+                + "<li class=\"item\"><a class=\"link\" href=\"javascript:__doPostBack(&#39;Bar&#39;,&#39;Bar$p1$p0&#39;)\">Forum</a></li></ul></li>", html);
         }
     }
 }

@@ -70,13 +70,12 @@ namespace RadPanelbar.Tests
         }
 
         /// <summary>
-        /// The rendered items of the panelbar with ID Bar, the last control of the form, as text:
-        /// "(A B(C))" nests, and a mark before a text says the item is selected (*), expanded (+)
-        /// or disabled (-).
+        /// The rendered items of the panelbar with ID Bar as text: "(A B(C))" nests, and a mark
+        /// before a text says the item is selected (*), expanded (+) or disabled (-).
         /// </summary>
         public static string Shape(string html)
         {
-            string bar = Regex.Match(html, "<div id=\"Bar\".*</form>", RegexOptions.Singleline).Value;
+            string bar = Regex.Match(html, "<div id=\"Bar\".*?(?=<div id=|<script|</form>)", RegexOptions.Singleline).Value;
             bar = Regex.Replace(bar, "<li class=\"item([^\"]*)\">", match => " " + match.Groups[1].Value.Replace(" selected", "*").Replace(" expanded", "+").Replace(" disabled", "-"));
             bar = Regex.Replace(Regex.Replace(bar, "<ul[^>]*>", "(").Replace("</ul>", ")"), "<[^>]*>", "");
             return Regex.Replace(bar, "\\s+", " ").Replace("( ", "(").Trim();
