@@ -240,6 +240,12 @@ namespace Telerik.WebControls.Design
                 return GetEmptyDesignTimeHtml();
             }
 
+            // The control's own items are shown, so its control tree must follow Items after the
+            // builder moved or removed items.
+            if (!UsePreviewControl)
+            {
+                UpdatePanelbar();
+            }
             string content = base.GetDesignTimeHtml(regions);
 
             // Replace special Item- and Template-prefixed tokens with position-based unique ones.
@@ -557,6 +563,23 @@ namespace Telerik.WebControls.Design
             return base.GetDesignTimeDataSource();
         }
         
+        /// <summary>
+        /// One PanelbarAutoFormat per skin folder of the web application, the same list that the
+        /// smart tag's skin picker shows.
+        /// </summary>
+        public override DesignerAutoFormatCollection AutoFormats
+        {
+            get
+            {
+                DesignerAutoFormatCollection autoFormats = new DesignerAutoFormatCollection();
+                foreach (string skin in RadControlSkinEditor.GetSkinNames(Component.Site))
+                {
+                    autoFormats.Add(new PanelbarAutoFormat(skin));
+                }
+                return autoFormats;
+            }
+        }
+
         protected override string GetEmptyDesignTimeHtml()
         {
             return CreatePlaceHolderDesignTimeHtml("Right-click and select Build RadPanelbar...");
