@@ -314,31 +314,6 @@ namespace Telerik.WebControls
 
         #endregion
 
-        /// <summary>
-        /// With AutoFormat, links the skin's stylesheet into the page's server head, once for all
-        /// the panelbars of that skin.
-        /// </summary>
-        protected override void OnPreRender(EventArgs e)
-        {
-            base.OnPreRender(e);
-            if (AutoFormat && (Page != null) && (Page.Header != null))
-            {
-                string href = RadControlSkinEditor.SkinsUrl + "/" + Skin + "/styles.css";
-                foreach (Control control in Page.Header.Controls)
-                {
-                    if ((control is HtmlLink) && (((HtmlLink)control).Href == href))
-                    {
-                        return;
-                    }
-                }
-                HtmlLink stylesheet = new HtmlLink();
-                stylesheet.Href = href;
-                stylesheet.Attributes["rel"] = "stylesheet";
-                stylesheet.Attributes["type"] = "text/css";
-                Page.Header.Controls.Add(stylesheet);
-            }
-        }
-
         #region View state
 
         /// <summary>
@@ -382,6 +357,31 @@ namespace Telerik.WebControls
             get
             {
                 return (Site != null) && Site.DesignMode;
+            }
+        }
+
+        /// <summary>
+        /// With AutoFormat, links the skin's stylesheet into the page's server head, once for all
+        /// the panelbars of that skin.
+        /// </summary>
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            if (AutoFormat && (Page != null) && (Page.Header != null))
+            {
+                string href = RadControlSkinEditor.SkinsUrl + "/" + Skin + "/styles.css";
+                foreach (Control control in Page.Header.Controls)
+                {
+                    if ((control is HtmlLink) && (((HtmlLink)control).Href == href))
+                    {
+                        return;
+                    }
+                }
+                HtmlLink stylesheet = new HtmlLink();
+                stylesheet.Href = href;
+                stylesheet.Attributes["rel"] = "stylesheet";
+                stylesheet.Attributes["type"] = "text/css";
+                Page.Header.Controls.Add(stylesheet);
             }
         }
 
