@@ -48,13 +48,8 @@ namespace RadPanelbar.Tests
         }
 
         /// <summary>
-        /// The panelbar's items as "text(children)" in Items order.
+        /// The tree's nodes as "text(children)", the form PageHost.Shape gives items.
         /// </summary>
-        private static string Shape(RadPanelItemCollection items)
-        {
-            return string.Join(" ", items.Cast<RadPanelItem>().Select(item => item.Text + (item.Items.Count > 0 ? "(" + Shape(item.Items) + ")" : "")));
-        }
-
         private static string Shape(TreeNodeCollection nodes)
         {
             return string.Join(" ", nodes.Cast<TreeNode>().Select(node => node.Text + (node.Nodes.Count > 0 ? "(" + Shape(node.Nodes) + ")" : "")));
@@ -77,28 +72,28 @@ namespace RadPanelbar.Tests
                 builder.Select("Home");
                 builder.Press("addChildItemButton");
                 builder.Press("addChildItemButton");
-                Assert.Equal("Home(Child RadPanelItem 1 Child RadPanelItem 2) Root RadPanelItem 2", Shape(panelbar.Items));
+                Assert.Equal("Home(Child RadPanelItem 1 Child RadPanelItem 2) Root RadPanelItem 2", PageHost.Shape(panelbar.Items));
                 Assert.Same(home, panelbar.Items[0].Items[1].Parent);
 
                 builder.Select("Child RadPanelItem 2");
                 typeof(TreeView).GetMethod("OnAfterLabelEdit", BindingFlags.Instance | BindingFlags.NonPublic)
                     .Invoke(builder.Tree, new object[] { new NodeLabelEditEventArgs(builder.Tree.SelectedNode, "News") });
                 builder.Press("moveUpButton");
-                Assert.Equal("Home(News Child RadPanelItem 1) Root RadPanelItem 2", Shape(panelbar.Items));
+                Assert.Equal("Home(News Child RadPanelItem 1) Root RadPanelItem 2", PageHost.Shape(panelbar.Items));
                 builder.Press("moveDownButton");
-                Assert.Equal("Home(Child RadPanelItem 1 News) Root RadPanelItem 2", Shape(panelbar.Items));
+                Assert.Equal("Home(Child RadPanelItem 1 News) Root RadPanelItem 2", PageHost.Shape(panelbar.Items));
 
                 builder.Press("makeChildButton");
-                Assert.Equal("Home(Child RadPanelItem 1(News)) Root RadPanelItem 2", Shape(panelbar.Items));
+                Assert.Equal("Home(Child RadPanelItem 1(News)) Root RadPanelItem 2", PageHost.Shape(panelbar.Items));
                 builder.Press("makeSiblingButton");
                 builder.Press("makeSiblingButton");
-                Assert.Equal("Home(Child RadPanelItem 1) News Root RadPanelItem 2", Shape(panelbar.Items));
+                Assert.Equal("Home(Child RadPanelItem 1) News Root RadPanelItem 2", PageHost.Shape(panelbar.Items));
                 Assert.Equal(0, panelbar.Items[1].Level);
 
                 builder.Select("Child RadPanelItem 1");
                 builder.Press("removeButton");
-                Assert.Equal("Home News Root RadPanelItem 2", Shape(panelbar.Items));
-                Assert.Equal(Shape(panelbar.Items), Shape(builder.Tree.Nodes));
+                Assert.Equal("Home News Root RadPanelItem 2", PageHost.Shape(panelbar.Items));
+                Assert.Equal(PageHost.Shape(panelbar.Items), Shape(builder.Tree.Nodes));
             }
         }
     }

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Linq;
 using System.Web.UI;
 using Telerik.WebControls;
 using Xunit;
@@ -9,11 +8,6 @@ namespace RadPanelbar.Tests
 {
     public class DataBindingTests
     {
-        private static string Shape(RadPanelItemCollection items)
-        {
-            return string.Join(" ", items.Cast<RadPanelItem>().Select(item => item.Text + (item.Items.Count > 0 ? "(" + Shape(item.Items) + ")" : "")));
-        }
-
         private static Telerik.WebControls.RadPanelbar AddPanelbar(Page page)
         {
             Telerik.WebControls.RadPanelbar bar = new Telerik.WebControls.RadPanelbar();
@@ -38,7 +32,7 @@ namespace RadPanelbar.Tests
             bar.DataBind();
             bar.DataBind();
 
-            Assert.Equal("Go to Home Go to Shop", Shape(bar.Items));
+            Assert.Equal("Go to Home Go to Shop", PageHost.Shape(bar.Items));
             Assert.Equal(new[] { "1", "~/home.aspx", "p0" }, new[] { bar.Items[0].Value, bar.Items[0].NavigateUrl, bar.Items[0].ID });
             Assert.Equal("", bar.Items[1].NavigateUrl);
             Assert.Equal(2, bar.Controls.Count);
@@ -72,14 +66,14 @@ namespace RadPanelbar.Tests
             bar.DataMember = "Pages";
             bar.DataSource = data;
             bar.DataBind();
-            Assert.Equal("Products(Phones(Smart) Tablets) Support", Shape(bar.Items));
+            Assert.Equal("Products(Phones(Smart) Tablets) Support", PageHost.Shape(bar.Items));
             Assert.Same(bar.Items[0], bar.Items[0].Items[1].Parent);
             Assert.Equal("Smart", ((DataRowView)bar.Items[0].Items[0].Items[0].DataItem)["Title"]);
 
             bar.DataMember = "";
             bar.DataSource = new DataView(table, "ID <> 5", "", DataViewRowState.CurrentRows);
             bar.DataBind();
-            Assert.Equal("Products(Phones(Smart)) Support", Shape(bar.Items));
+            Assert.Equal("Products(Phones(Smart)) Support", PageHost.Shape(bar.Items));
 
             bar.DataFieldParentID = "Parent";
             Assert.Throws<ArgumentException>(() => bar.DataBind());

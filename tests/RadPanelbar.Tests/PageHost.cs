@@ -1,11 +1,13 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.Hosting;
 using System.Web.UI;
+using Telerik.WebControls;
 using Xunit;
 
 // One shared site and a WinForms dialog: the tests run one at a time.
@@ -67,6 +69,14 @@ namespace RadPanelbar.Tests
   </siteMapNode>
 </siteMap>");
             _host = (PageHost)ApplicationHost.CreateApplicationHost(typeof(PageHost), "/", _site);
+        }
+
+        /// <summary>
+        /// The items as "text(children)" in Items order.
+        /// </summary>
+        public static string Shape(RadPanelItemCollection items)
+        {
+            return string.Join(" ", items.Cast<RadPanelItem>().Select(item => item.Text + (item.Items.Count > 0 ? "(" + Shape(item.Items) + ")" : "")));
         }
 
         /// <summary>
