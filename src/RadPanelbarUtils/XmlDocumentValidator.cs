@@ -40,13 +40,13 @@ namespace Telerik.RadPanelbarUtils
 			// After we copy our XSD document inside it
 			xsdCol.Add("", xsdDoc);
 
-			// Then we copy our XML stream into an XmlTextReader
-			// We pass an ASCII encoded memory stream to be able to
-			// put in the TextReader an XmlDocument which is going
-			// to be constructed inside this memory stream
+			// Then we copy our XML text into an XmlTextReader
+			// We pass a StringReader over the document's markup, so
+			// every character reaches the reader as it is in the
+			// XmlDocument, whatever encoding its declaration names
 			XmlTextReader xmlReader = new XmlTextReader(
-				new MemoryStream (
-					Encoding.ASCII.GetBytes(xmlDoc.OuterXml)
+				new StringReader (
+					xmlDoc.OuterXml
 					)
 				);
 			// With no resolver, external entities and DTDs referenced by the document are never

@@ -152,8 +152,8 @@ namespace Telerik.WebControls
 		}
 
 		/// <summary>
-		/// A missing field gives an empty string. DBNull also converts to an empty string, so a
-		/// null column is treated as absent.
+		/// A missing field gives an empty string. Null and DBNull also convert to an empty string,
+		/// so a null value or column is treated as absent.
 		/// </summary>
 		private string Eval(string expression, object dataItem, PropertyDescriptorCollection properties)
 		{
@@ -161,7 +161,7 @@ namespace Telerik.WebControls
 			if (prop == null)
 				return String.Empty;
 
-			return prop.GetValue(dataItem).ToString();
+			return Convert.ToString(prop.GetValue(dataItem));
 		}
 
 		/// <summary>
@@ -291,11 +291,11 @@ namespace Telerik.WebControls
 			if (mapField.Length > 0)
 			{
 				PropertyDescriptor mapFrom = dataItemProps.Find(mapField, true);
-				// If the named field is not on the data item, the property is left untouched and
-				// the constant is not used.
-				if (mapFrom == null) return;
+				// If the named field is not on the data item, the constant below is used; without
+				// one, the property is left untouched.
+				if (mapFrom == null && String.IsNullOrEmpty((string)bindingProps.Find(property, true).GetValue(binding))) return;
 
-				object val = mapFrom.GetValue(dataItem);
+				object val = mapFrom == null ? null : mapFrom.GetValue(dataItem);
 				if (val != null)
 				{
 					// For example, FormatString "Item {0}" with a value of 5 gives "Item 5".

@@ -392,14 +392,16 @@ namespace Telerik.WebControls
         #endregion
         #region IState members, IDataSourceViewSchemeAccessor members, ICloneable
         /// <summary>
-        /// Only DataMember and Text are copied; every other field and default on the clone starts
-        /// unset.
+        /// Every value set on this binding, field names, defaults, depth and schema included, is
+        /// copied to the clone.
         /// </summary>
         object ICloneable.Clone()
         {
             RadPanelItemBinding newRadPanelItemBinding = new RadPanelItemBinding();
-            newRadPanelItemBinding.DataMember = this.DataMember;
-            newRadPanelItemBinding.Text = this.Text;
+            foreach (string key in ViewState.Keys)
+            {
+                newRadPanelItemBinding.ViewState[key] = ViewState[key];
+            }
             return newRadPanelItemBinding;
         }
 

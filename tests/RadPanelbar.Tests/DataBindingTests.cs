@@ -28,7 +28,7 @@ namespace RadPanelbar.Tests
             bar.DataValueField = "Id";
             bar.DataNavigateUrlField = "Url";
             bar.DataTextFormatString = "Go to {0}";
-            bar.DataSource = new[] { new { Name = "Home", Id = 1, Url = "~/home.aspx" }, new { Name = "Shop", Id = 2, Url = "" } };
+            bar.DataSource = new[] { new { Name = "Home", Id = 1, Url = "~/home.aspx" }, new { Name = "Shop", Id = 2, Url = (string)null } };
             bar.DataBind();
             bar.DataBind();
 

@@ -276,8 +276,9 @@ namespace Telerik.WebControls.Design
             int regionNumber = 0;
             _panelbar.GetAllItems();
             // Adds click regions for expandable items first, so that they take the lowest numbers,
-            // matching the ItemRegion markers.
-            foreach (RadPanelItem item in _panelbar.GetAllItems())
+            // matching the ItemRegion markers. The items are those of the control that rendered
+            // the markers, the preview control when data comes from a DataSourceID.
+            foreach (RadPanelItem item in ((RadPanelbar)ViewControl).GetAllItems())
             {
                 if (item.Items.Count >= 1 && CreateTemplate(item))
                 {
@@ -299,7 +300,7 @@ namespace Telerik.WebControls.Design
                 regionNumber = 0;
                 // Adds template regions after all item regions. These cover every visible item,
                 // including items without children.
-                foreach (RadPanelItem item in _panelbar.GetAllItems())
+                foreach (RadPanelItem item in ((RadPanelbar)ViewControl).GetAllItems())
                 {
                     if (CreateTemplate(item))
                     {
@@ -619,8 +620,8 @@ namespace Telerik.WebControls.Design
 
         /// <summary>
         /// Opens the binding collection editor in a transaction. The change notification is raised
-        /// even when the editor throws. Any exception then cancels the transaction instead of
-        /// propagating.
+        /// even when the editor throws. Any exception then cancels the transaction, and all but a
+        /// canceled checkout propagate to the host.
         /// </summary>
         internal void EditBindings()
         {
@@ -643,9 +644,14 @@ namespace Telerik.WebControls.Design
                 }
                 transaction.Commit();
             }
-            catch (Exception)
+            catch (Exception exception)
             {
                 transaction.Cancel();
+                // A checkout the user cancels is no error; any other failure reaches the host.
+                if (exception != CheckoutException.Canceled)
+                {
+                    throw;
+                }
             }
         }
 
@@ -695,9 +701,10 @@ namespace Telerik.WebControls.Design
 		
         private bool EditPanelItems()
         {
-            RadPanelbarEditorForm form = new RadPanelbarEditorForm(_panelbar);
-
-            return (form.ShowDialog() == DialogResult.OK);
+            using (RadPanelbarEditorForm form = new RadPanelbarEditorForm(_panelbar))
+            {
+                return (form.ShowDialog() == DialogResult.OK);
+            }
         }
 
         /// <summary>

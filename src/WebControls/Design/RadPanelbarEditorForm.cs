@@ -91,9 +91,13 @@ namespace Telerik.WebControls.Design
 		
 		private void treeView_AfterLabelEdit(object sender, NodeLabelEditEventArgs e)
 		{
-			// A cancelled edit gives a null label. Empty labels are also ignored, so a rename
-			// never clears an item's text.
-			if(e.Label != string.Empty && e.Label != null)
+			// A cancelled edit gives a null label. An empty label cancels the edit, so a rename
+			// never clears an item's text or its node's label.
+			if(e.Label == string.Empty)
+			{
+				e.CancelEdit = true;
+			}
+			else if(e.Label != null)
 			{
 				RadPanelItem it = (RadPanelItem) e.Node.Tag;
 				

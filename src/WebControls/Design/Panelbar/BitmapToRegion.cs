@@ -27,35 +27,37 @@ namespace Telerik.WebControls.Design.Panelbar
             int height = (int)boundsF.Height;
             int width = (int)boundsF.Width;
 
-            GraphicsPath path = new GraphicsPath();
-
-            // If the top-left pixel is not the key, the whole bitmap counts as opaque and no scan
-            // is done.
-            if (!bitmap.GetPixel(0, 0).Equals(transparencyKey))
+            // The region copies the path's data, so the path is released on both returns.
+            using (GraphicsPath path = new GraphicsPath())
             {
-                path.AddRectangle(new Rectangle(0, 0, width, height));
-                return new Region(path);
-            }
+                // If the top-left pixel is not the key, the whole bitmap counts as opaque and no scan
+                // is done.
+                if (!bitmap.GetPixel(0, 0).Equals(transparencyKey))
+                {
+                    path.AddRectangle(new Rectangle(0, 0, width, height));
+                    return new Region(path);
+                }
             
 
-        for (int y = 0; y < height; y++)
-            {
-                for (int x = 0; x < width; x++)
+                for (int y = 0; y < height; y++)
                 {
-                    if (!(bitmap.GetPixel(x, y) == transparencyKey))
+                    for (int x = 0; x < width; x++)
                     {
-                        int left = x;
-                        // Each horizontal run of non-key pixels becomes one rectangle, one pixel
-                        // high. Opaque pixels 2 to 5 on row y give (2, y, 4, 1).
-                        while (x < width && bitmap.GetPixel(x, y) != transparencyKey)
+                        if (!(bitmap.GetPixel(x, y) == transparencyKey))
                         {
-                            x++;
+                            int left = x;
+                            // Each horizontal run of non-key pixels becomes one rectangle, one pixel
+                            // high. Opaque pixels 2 to 5 on row y give (2, y, 4, 1).
+                            while (x < width && bitmap.GetPixel(x, y) != transparencyKey)
+                            {
+                                x++;
+                            }
+                            path.AddRectangle(new Rectangle(left, y, x - left, 1));
                         }
-                        path.AddRectangle(new Rectangle(left, y, x - left, 1));
                     }
                 }
+                return new Region(path);
             }
-            return new Region(path);
         }
     }
 }
