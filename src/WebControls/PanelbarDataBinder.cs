@@ -287,13 +287,14 @@ namespace Telerik.WebControls
 			PropertyDescriptor mapTo = RadPanelItemProps.Find(property, true);
 
 			string value = String.Empty;
+			string constVal = (string)bindingProps.Find(property, true).GetValue(binding);
 			string mapField = (string)bindingProps.Find(property + "Field", true).GetValue(binding);
 			if (mapField.Length > 0)
 			{
 				PropertyDescriptor mapFrom = dataItemProps.Find(mapField, true);
-				// If the named field is not on the data item, the constant below is used; without
+				// If the named field is not on the data item, the constant is used below; without
 				// one, the property is left untouched.
-				if (mapFrom == null && String.IsNullOrEmpty((string)bindingProps.Find(property, true).GetValue(binding))) return;
+				if (mapFrom == null && String.IsNullOrEmpty(constVal)) return;
 
 				object val = mapFrom == null ? null : mapFrom.GetValue(dataItem);
 				if (val != null)
@@ -308,7 +309,6 @@ namespace Telerik.WebControls
 
 			// allow mapping of constant property value *even if* the fieldname points nowhere 
 			// (for BoundField properties)
-			string constVal = (string)bindingProps.Find(property, true).GetValue(binding);
 			if (string.IsNullOrEmpty(value) && !string.IsNullOrEmpty(constVal))
 			{
 				value = constVal;
