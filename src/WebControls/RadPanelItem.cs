@@ -81,43 +81,22 @@ namespace Telerik.WebControls
         [DefaultValue(true)]
         public bool Enabled
         {
-            get
-            {
-                object obj = ViewState["Enabled"];
-                return ((obj == null) ? true : ((bool)obj));
-            }
-            set
-            {
-                ViewState["Enabled"] = value;
-            }
+            get { return GetBool("Enabled", true); }
+            set { ViewState["Enabled"] = value; }
         }
 
         [DefaultValue(false)]
         public bool Selected
         {
-            get
-            {
-                object obj = ViewState["Selected"];
-                return ((obj == null) ? false : ((bool)obj));
-            }
-            set
-            {
-                ViewState["Selected"] = value;
-            }
+            get { return GetBool("Selected", false); }
+            set { ViewState["Selected"] = value; }
         }
 
         [DefaultValue(false)]
         public bool Expanded
         {
-            get
-            {
-                object obj = ViewState["Expanded"];
-                return ((obj == null) ? false : ((bool)obj));
-            }
-            set
-            {
-                ViewState["Expanded"] = value;
-            }
+            get { return GetBool("Expanded", false); }
+            set { ViewState["Expanded"] = value; }
         }
 
         [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content), MergableProperty(false)]
@@ -214,6 +193,12 @@ namespace Telerik.WebControls
         {
             object obj = ViewState[key];
             return ((obj == null) ? String.Empty : ((string)obj));
+        }
+
+        private bool GetBool(string key, bool defaultValue)
+        {
+            object obj = ViewState[key];
+            return ((obj == null) ? defaultValue : ((bool)obj));
         }
 
         /// <summary>

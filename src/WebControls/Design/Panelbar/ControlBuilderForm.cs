@@ -138,6 +138,17 @@ namespace Telerik.WebControls.Design.Panelbar
 		}
 
 		/// <summary>
+		/// Moves the node to the end of parent's child nodes, shows it there and keeps it selected.
+		/// </summary>
+		private void MoveUnder(TreeNode node, TreeNode parent)
+		{
+			node.Remove();
+			parent.Nodes.Add(node);
+			parent.Expand();
+			treeView.SelectedNode = node;
+		}
+
+		/// <summary>
 		/// Indent: the node becomes the last child of its previous sibling.
 		/// </summary>
 		private void makeChildButton_Click(object sender, EventArgs e)
@@ -148,10 +159,7 @@ namespace Telerik.WebControls.Design.Panelbar
 				return;
 			}
 			TreeNode parent = node.PrevNode;
-			node.Remove();
-			parent.Nodes.Add(node);
-			parent.Expand();
-			treeView.SelectedNode = node;
+			MoveUnder(node, parent);
 			MakeChild(node.Tag, parent.Tag);
 		}
 
@@ -194,10 +202,7 @@ namespace Telerik.WebControls.Design.Panelbar
 				return;
 			}
 			TreeNode node = (TreeNode)e.Data.GetData(typeof(TreeNode));
-			node.Remove();
-			target.Nodes.Add(node);
-			target.Expand();
-			treeView.SelectedNode = node;
+			MoveUnder(node, target);
 			PerformDragDrop(node, target);
 		}
 
