@@ -25,7 +25,7 @@ namespace Telerik.WebControls.Design
 
 		#region Private methods
 		
-		private void CreateNodesFromTabs( RadPanelItemCollection items, TreeNodeCollection nodes )
+		private void CreateNodesFromItems( RadPanelItemCollection items, TreeNodeCollection nodes )
 		{	
 			TreeNode child;
 			foreach( RadPanelItem item in items )
@@ -36,13 +36,13 @@ namespace Telerik.WebControls.Design
 				nodes.Add( child );
 				// Recursion mirrors the item hierarchy. Each node's Tag holds its item, and every
 				// handler below casts it back.
-				CreateNodesFromTabs( item.Items, child.Nodes );
+				CreateNodesFromItems( item.Items, child.Nodes );
 			}			
 		}
 
 		private void TreeView_AfterSelect(object sender, System.Windows.Forms.TreeViewEventArgs e)
 		{
-			propertyGrid.SelectedObject = (IRadPanelItemContainer)e.Node.Tag;
+			propertyGrid.SelectedObject = e.Node.Tag;
 			propertyGrid.Update();
 		}
 		
@@ -60,8 +60,8 @@ namespace Telerik.WebControls.Design
 			this.treeView.KeyUp+=new KeyEventHandler(treeView_KeyUp);
 			this.btnOK.Click+=new EventHandler(btnOK_Click);
 			this.btnCancel.Click+=new EventHandler(btnCancel_Click);
-			this.addRootItemButton.Click += new System.EventHandler(this.addRootTabButton_Click);
-			this.addChildItemButton.Click += new System.EventHandler(this.addChildTabButton_Click);
+			this.addRootItemButton.Click += new System.EventHandler(this.addRootItemButton_Click);
+			this.addChildItemButton.Click += new System.EventHandler(this.addChildItemButton_Click);
 			this.removeButton.Click += new System.EventHandler(this.removeButton_Click);
 			
 			this.btnClose.Click+=new EventHandler(btnClose_Click);
@@ -71,7 +71,7 @@ namespace Telerik.WebControls.Design
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
 			this.ClientSize = new System.Drawing.Size(600, 425);
 			this.Name = "RadPanelbarEditorForm";
-			this.Load+=new EventHandler(RadTabStripEditorForm_Load);
+			this.Load+=new EventHandler(RadPanelbarEditorForm_Load);
 			this.ResumeLayout(false);
 		}
 
@@ -99,21 +99,21 @@ namespace Telerik.WebControls.Design
 			}
 			else if(e.Label != null)
 			{
-				RadPanelItem it = (RadPanelItem) e.Node.Tag;
+				RadPanelItem item = (RadPanelItem) e.Node.Tag;
 				
-				it.Text = e.Label;	
+				item.Text = e.Label;	
 				e.Node.Text = e.Label;
 		
 				// The item is assigned to the grid again so it shows the new Text.
-				propertyGrid.SelectedObject = (IRadPanelItemContainer)e.Node.Tag;			
+				propertyGrid.SelectedObject = e.Node.Tag;			
 		
 				propertyGrid.Update();
 			}
 		}
 
-		private void RadTabStripEditorForm_Load(object sender, EventArgs e)
+		private void RadPanelbarEditorForm_Load(object sender, EventArgs e)
 		{
-			CreateNodesFromTabs( panelbar.Items, treeView.Nodes );
+			CreateNodesFromItems( panelbar.Items, treeView.Nodes );
 			if( treeView.Nodes.Count > 0 )
 			{
 				treeView.SelectedNode = treeView.Nodes[ 0 ];
@@ -133,7 +133,7 @@ namespace Telerik.WebControls.Design
 			Close();
 		}
 		
-		private void addRootTabButton_Click(object sender, EventArgs e)
+		private void addRootItemButton_Click(object sender, EventArgs e)
 		{
 			RadPanelItem item = new RadPanelItem();
 			panelbar.Items.Add( item );
@@ -147,7 +147,7 @@ namespace Telerik.WebControls.Design
 			treeView.SelectedNode = treeView.Nodes[ treeView.Nodes.Count - 1 ];
 		}
 
-		private void addChildTabButton_Click(object sender, EventArgs e)
+		private void addChildItemButton_Click(object sender, EventArgs e)
 		{
 			// With no selection there is no parent, so nothing is added.
 			if( treeView.SelectedNode == null )
