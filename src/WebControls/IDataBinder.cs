@@ -15,7 +15,7 @@ namespace Telerik.WebControls
 		void BindToIListSource(IListSource listSource);
 		IEnumerable ConvertToIEnumerable(object dataSource, string dataMember);
 		DataTable ConvertDataViewToDataTable(DataView dataView);
-		void BindToIHierarchicalEnumerable(RadPanelItemCollection tabs, IHierarchicalEnumerable enumerable, int depth);
+		void BindToIHierarchicalEnumerable(RadPanelItemCollection items, IHierarchicalEnumerable enumerable, int depth);
 	}
 
 }

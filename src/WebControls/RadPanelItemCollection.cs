@@ -216,12 +216,12 @@ namespace Telerik.WebControls
         {
             if (savedState != null)
             {
-                // Load state from the array of tab state
+                // Load state from the array of item state
                 Object[] myState = (Object[])savedState;
-                int tabsCount = List.Count;
+                int itemsCount = List.Count;
                 // Saved state is matched to items by position; only pairs present on both sides
                 // are loaded.
-                int stateCount = Math.Min(tabsCount, myState.Length);
+                int stateCount = Math.Min(itemsCount, myState.Length);
 
                 for (int i = 0; i < stateCount; i++)
                 {
@@ -230,13 +230,13 @@ namespace Telerik.WebControls
 
                 // State entries beyond the current count rebuild items that were added dynamically
                 // in an earlier request.
-                for (int i = tabsCount; i < myState.Length; i++)
+                for (int i = itemsCount; i < myState.Length; i++)
                 {
                     if (myState[i] != null)
                     {
-                        RadPanelItem tab = new RadPanelItem();
-                        ((IStateManager)tab).LoadViewState(myState[i]);
-                        Add(tab);
+                        RadPanelItem item = new RadPanelItem();
+                        ((IStateManager)item).LoadViewState(myState[i]);
+                        Add(item);
                     }
                 }
             }
@@ -245,16 +245,16 @@ namespace Telerik.WebControls
         object IStateManager.SaveViewState()
         {
 
-            int tabsCount = List.Count;
+            int itemsCount = List.Count;
 
-            Object[] tabsViewState = new Object[tabsCount];
+            Object[] itemsViewState = new Object[itemsCount];
             bool isModified = false;
 
-            for (int i = 0; i < tabsCount; i++)
+            for (int i = 0; i < itemsCount; i++)
             {
-                tabsViewState[i] = ((IStateManager)List[i]).SaveViewState();
+                itemsViewState[i] = ((IStateManager)List[i]).SaveViewState();
 
-                if (tabsViewState[i] != null)
+                if (itemsViewState[i] != null)
                 {
                     isModified = true;
                 }
@@ -262,7 +262,7 @@ namespace Telerik.WebControls
 
             // Returns null when no item changed, so nothing is written for an unchanged
             // collection.
-            return isModified ? tabsViewState : null;
+            return isModified ? itemsViewState : null;
 
         }
 
@@ -272,9 +272,9 @@ namespace Telerik.WebControls
             if (!_isTrackingViewState)
             {
                 _isTrackingViewState = true;
-                int tabsCount = List.Count;
+                int itemsCount = List.Count;
 
-                for (int i = 0; i < tabsCount; i++)
+                for (int i = 0; i < itemsCount; i++)
                 {
                     TrackPanelItemState(this[i]);
                 }
@@ -291,12 +291,12 @@ namespace Telerik.WebControls
         /// Pushes the panelbar reference down the whole tree without the item setup that SetUpItems
         /// does.
         /// </summary>
-        internal void SetParent(RadPanelbar RadPanelbar)
+        internal void SetParent(RadPanelbar panelbar)
         {
-            _panelbar = RadPanelbar;
+            _panelbar = panelbar;
             foreach (RadPanelItem item in List)
             {
-                item.Items.SetParent(RadPanelbar);
+                item.Items.SetParent(panelbar);
             }
         }
 
