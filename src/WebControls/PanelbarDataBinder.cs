@@ -41,17 +41,16 @@ namespace Telerik.WebControls
 		{
 			// The table is a copy, so it has no DataSet yet and can be added to the temporary
 			// DataSet below.
-			DataTable view = GetDataTableToBindTo(listSource);
-			DataView viewTree = view.DefaultView;
+			DataTable table = GetDataTableToBindTo(listSource);
 
-			DataColumn parentColumn = view.Columns[_panelbar.DataFieldID];
-			DataColumn childColumn = view.Columns[_panelbar.DataFieldParentID];
+			DataColumn parentColumn = table.Columns[_panelbar.DataFieldID];
+			DataColumn childColumn = table.Columns[_panelbar.DataFieldParentID];
 
 			if (parentColumn == null || childColumn == null)
 				throw new ArgumentException("Columns specified by DataFieldID/DataFieldParentID not found.");
 
 			DataSet temp = new DataSet();
-			temp.Tables.Add(view);
+			temp.Tables.Add(table);
 			temp.Relations.Clear();
 			// This relation also adds a unique key on the ID column and a foreign key on the
 			// parent-ID column. Duplicate IDs, or a parent ID that matches no row, make this call
@@ -60,7 +59,7 @@ namespace Telerik.WebControls
 
 			// Only rows whose parent ID is DBNull start a tree. Rows that no chain of parents
 			// links to such a root are never bound.
-			BindRootItems(_panelbar.DataFieldParentID, view, temp.Relations[0]);  //root items
+			BindRootItems(_panelbar.DataFieldParentID, table, temp.Relations[0]);  //root items
 		}
 
 		/// <summary>
@@ -117,7 +116,7 @@ namespace Telerik.WebControls
 		/// Text falls back to dataItem.ToString(). Value and NavigateUrl are only set when the
 		/// field yields a non-empty string.
 		/// </summary>
-		private void SetItemPropeties(RadPanelItem item, object dataItem)
+		private void SetItemProperties(RadPanelItem item, object dataItem)
 		{
 			//set PropBag properties
 			PropertyDescriptorCollection props = TypeDescriptor.GetProperties(dataItem);
@@ -171,7 +170,7 @@ namespace Telerik.WebControls
 		private RadPanelItem CreatePanelItem(object dataItem, string dataMember, int depth)
 		{
 			RadPanelItem item = new RadPanelItem();
-			SetItemPropeties(item, dataItem);
+			SetItemProperties(item, dataItem);
 			//Apply Properties set by Visual Designer dialog
 			RadPanelItemBinding binding = _panelbar.DataBindings.GetBinding(dataMember, depth);
 			if (binding != null)
@@ -203,12 +202,12 @@ namespace Telerik.WebControls
 		{
 			if (listSource is DataSet)
 			{
-				DataTable view;
+				DataTable table;
 				if (_panelbar.DataMember == String.Empty)
-					view = ((DataSet)listSource).Tables[0];
+					table = ((DataSet)listSource).Tables[0];
 				else
-					view = ((DataSet)listSource).Tables[_panelbar.DataMember];
-				return view.Copy();
+					table = ((DataSet)listSource).Tables[_panelbar.DataMember];
+				return table.Copy();
 			}
 			else if (listSource is DataTable)
 				return((DataTable)listSource).Copy();
@@ -216,12 +215,12 @@ namespace Telerik.WebControls
 				throw new ArgumentException("Only IListSource (DataSet / DataTable) and IEnumerable collection are supported for data binding.");
 		}
 
-		internal void BindRootItems(string parentColumnName, DataTable view, DataRelation relation)
+		internal void BindRootItems(string parentColumnName, DataTable table, DataRelation relation)
 		{
 			// FindRows in BindChildItems searches on the sort key, so the view must be sorted by
 			// the ID column first.
-			view.DefaultView.Sort = relation.ParentColumns[0].ColumnName;
-			foreach (DataRow row in view.Rows)
+			table.DefaultView.Sort = relation.ParentColumns[0].ColumnName;
+			foreach (DataRow row in table.Rows)
 				if (row[parentColumnName] is DBNull)
 					BindChildItems(_panelbar, row, _panelbar.Items, relation, 0);
 		}
@@ -230,8 +229,8 @@ namespace Telerik.WebControls
 		{
 			// The row is bound through its DataRowView, so field lookups by name resolve to
 			// columns. Taking [0] is sound because the relation keeps IDs unique.
-			DataRowView item = row.Table.DefaultView.FindRows(row[relation.ParentColumns[0].ColumnName])[0];
-			RadPanelItem newItem = BindPanelItem(parent, items, item, depth, String.Empty);
+			DataRowView rowView = row.Table.DefaultView.FindRows(row[relation.ParentColumns[0].ColumnName])[0];
+			RadPanelItem newItem = BindPanelItem(parent, items, rowView, depth, String.Empty);
 			foreach (DataRow childRow in row.GetChildRows(relation))
 			{
 				BindChildItems(newItem, childRow, newItem.Items, relation, depth + 1);  //bind nodes
@@ -260,17 +259,17 @@ namespace Telerik.WebControls
 		/// <summary>
 		/// Only Text applies the binding's FormatString.
 		/// </summary>
-		private void ApplyBinding(RadPanelItem newItem, object item, RadPanelItemBinding binding)
+		private void ApplyBinding(RadPanelItem newItem, object dataItem, RadPanelItemBinding binding)
 		{
 			//apply common properties
-			MapBindingToStringProperty("Text", newItem, item, binding, true);	//has formatstring
-			MapBindingToStringProperty("Value", newItem, item, binding, false);
-			MapBindingToStringProperty("NavigateUrl", newItem, item, binding, false);
-			MapBindingToStringProperty("ToolTip", newItem, item, binding, false);
-			MapBindingToStringProperty("ImageUrl", newItem, item, binding, false);
-			MapBindingToStringProperty("ImageOverUrl", newItem, item, binding, false);
-			MapBindingToStringProperty("Target", newItem, item, binding, false);
-			MapBindingToBoolProperty("Enabled", true, newItem, item, binding);
+			MapBindingToStringProperty("Text", newItem, dataItem, binding, true);	//has formatstring
+			MapBindingToStringProperty("Value", newItem, dataItem, binding, false);
+			MapBindingToStringProperty("NavigateUrl", newItem, dataItem, binding, false);
+			MapBindingToStringProperty("ToolTip", newItem, dataItem, binding, false);
+			MapBindingToStringProperty("ImageUrl", newItem, dataItem, binding, false);
+			MapBindingToStringProperty("ImageOverUrl", newItem, dataItem, binding, false);
+			MapBindingToStringProperty("Target", newItem, dataItem, binding, false);
+			MapBindingToBoolProperty("Enabled", true, newItem, dataItem, binding);
 		}
 
 		/// <summary>
@@ -278,13 +277,13 @@ namespace Telerik.WebControls
 		/// Value and NavigateUrl, an empty result keeps what the control-level Data*Field already
 		/// set.
 		/// </summary>
-		private void MapBindingToStringProperty(string property, RadPanelItem RadPanelItem, object dataItem, RadPanelItemBinding binding, bool useFormatString)
+		private void MapBindingToStringProperty(string property, RadPanelItem panelItem, object dataItem, RadPanelItemBinding binding, bool useFormatString)
 		{
 			PropertyDescriptorCollection dataItemProps = TypeDescriptor.GetProperties(dataItem);
 			PropertyDescriptorCollection bindingProps = TypeDescriptor.GetProperties(binding);
-			PropertyDescriptorCollection RadPanelItemProps = TypeDescriptor.GetProperties(RadPanelItem);
+			PropertyDescriptorCollection panelItemProps = TypeDescriptor.GetProperties(panelItem);
 
-			PropertyDescriptor mapTo = RadPanelItemProps.Find(property, true);
+			PropertyDescriptor mapTo = panelItemProps.Find(property, true);
 
 			string value = String.Empty;
 			string constVal = (string)bindingProps.Find(property, true).GetValue(binding);
@@ -327,14 +326,14 @@ namespace Telerik.WebControls
 			}
 
 			//set the actual value
-			mapTo.SetValue(RadPanelItem, value);
+			mapTo.SetValue(panelItem, value);
 		}
 
-		private void MapBindingToBoolProperty(string property, bool defaultValue, RadPanelItem RadPanelItem, object dataItem, RadPanelItemBinding binding)
+		private void MapBindingToBoolProperty(string property, bool defaultValue, RadPanelItem panelItem, object dataItem, RadPanelItemBinding binding)
 		{
 			PropertyDescriptorCollection dataItemProps = TypeDescriptor.GetProperties(dataItem);
 			PropertyDescriptorCollection bindingProps = TypeDescriptor.GetProperties(binding);
-			PropertyDescriptorCollection RadPanelItemProps = TypeDescriptor.GetProperties(RadPanelItem);
+			PropertyDescriptorCollection panelItemProps = TypeDescriptor.GetProperties(panelItem);
 
 			bool value = defaultValue;
 			string mapField = bindingProps.Find(property + "Field", true).GetValue(binding).ToString();
@@ -354,8 +353,8 @@ namespace Telerik.WebControls
 				value = Convert.ToBoolean(bindingProps.Find(property, true).GetValue(binding));
 			}
 
-			PropertyDescriptor mapTo = RadPanelItemProps.Find(property, true);
-			mapTo.SetValue(RadPanelItem, value);
+			PropertyDescriptor mapTo = panelItemProps.Find(property, true);
+			mapTo.SetValue(panelItem, value);
 		}
 
 		#endregion //ApplyBinding methods
