@@ -578,7 +578,7 @@ namespace Telerik.WebControls
         /// </summary>
         internal RadPanelItemBinding GetBinding(string dataMember, int depth)
         {
-            RadPanelItemBinding norMatch = null;
+            RadPanelItemBinding bestMatch = null;
             int matchScore = 0;
             // An empty data member is turned into null before comparing, and null compares equal
             // only to null, so it never matches on the first test; an empty-member rule at that
@@ -600,7 +600,7 @@ namespace Telerik.WebControls
                     // score-2 one.
                     if ((matchScore < 1) && (binding.DataMember.Length == 0))
                     {
-                        norMatch = binding;
+                        bestMatch = binding;
                         matchScore = 1;
                     }
                     continue;
@@ -609,15 +609,15 @@ namespace Telerik.WebControls
                 {
                     if ((matchScore < 2) && (binding.Depth == -1))
                     {
-                        norMatch = binding;
+                        bestMatch = binding;
                         matchScore = 2;
                     }
                 }
             }
 
-            if (norMatch != null)
+            if (bestMatch != null)
             {
-                return norMatch;
+                return bestMatch;
             }
             // The cached default is refreshed before it is returned, so it reflects the list's
             // current contents.
