@@ -273,20 +273,17 @@ namespace Telerik.WebControls.Design
             }
 
             // Create the DesignerRegions for editing
-            int regionNumber = 0;
-            _panelbar.GetAllItems();
             // Adds click regions for expandable items first, so that they take the lowest numbers,
             // matching the ItemRegion markers. The items are those of the control that rendered
             // the markers, the preview control when data comes from a DataSourceID.
             foreach (RadPanelItem item in ((RadPanelbar)ViewControl).GetAllItems())
             {
-                if (item.Items.Count >= 1 && CreateTemplate(item))
+                if (item.Items.Count >= 1 && IsItemShown(item))
                 {
                     DesignerRegion region = new DesignerRegion(this, "Item" + item.UniqueID);
                     region.Description = "Click the item to expand or collapse it.";
                     region.UserData = item;
                     regions.Add(region);
-                    ++regionNumber;
                 }
             }
             {
@@ -297,12 +294,11 @@ namespace Telerik.WebControls.Design
 
 
                 // add designer templates
-                regionNumber = 0;
                 // Adds template regions after all item regions. These cover every visible item,
                 // including items without children.
                 foreach (RadPanelItem item in ((RadPanelbar)ViewControl).GetAllItems())
                 {
-                    if (CreateTemplate(item))
+                    if (IsItemShown(item))
                     {
                         EditableDesignerRegion region = new EditableDesignerRegion(this,
                                                                                    "Template" +
@@ -311,8 +307,7 @@ namespace Telerik.WebControls.Design
                             "To edit this item template, click here and type text or drag a control from the Toolbox.";
                         region.DisplayName = "item template";
                         region.UserData = item;
-                        regions.Add((DesignerRegion)region);
-                        ++regionNumber;
+                        regions.Add(region);
                     }
                 }
 
@@ -326,7 +321,7 @@ namespace Telerik.WebControls.Design
         /// are visible only while their parent is expanded. Any item below level 0 must have a
         /// RadPanelItem as its parent.
         /// </summary>
-        private bool CreateTemplate(RadPanelItem item)
+        private bool IsItemShown(RadPanelItem item)
         {
             if (item.Level == 0) return true;
             RadPanelItem parentItem = (RadPanelItem)item.Parent;
@@ -386,7 +381,7 @@ namespace Telerik.WebControls.Design
             RadPanelbar panelbar = (RadPanelbar)dataBoundControl;
             if ((!string.IsNullOrEmpty(panelbar.DataSourceID)) || (panelbar.DataSource != null))
             {
-                base.DataBind((BaseDataBoundControl)panelbar);
+                base.DataBind(panelbar);
             }
         }
 
